@@ -1,0 +1,69 @@
+using UnityEngine;
+
+/// <summary>
+/// Kept across scene loads as the single holder of the banner ad; only the Android banner is ever
+/// created here.
+/// </summary>
+public class GameParams : MonoBehaviour {
+
+    private GoogleMobileAdBanner Android_banner1;
+    private iAdBanner IOS_banner1;
+    private const string MY_BANNERS_AD_UNIT_ID = "YOUR_BANNER_AD_UNIT_ID";
+    private const string MY_INTERSTISIALS_AD_UNIT_ID = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+    public bool autoPlay = false;
+
+    void Start () {
+
+         // Init and the first banner happen only once per run: a later Start finds the controller
+         // already initialised and skips both.
+         if(!AndroidAdMobController.instance.IsInited) {
+             AndroidAdMobController.instance.Init(MY_BANNERS_AD_UNIT_ID);
+
+
+             if(Android_banner1 == null) {
+                 Android_banner1 = AndroidAdMobController.instance.CreateAdBanner(TextAnchor.UpperCenter, GADBannerSize.BANNER);
+
+             }
+         }
+    }
+	
+    void Awake() {
+        // Only the first object returned by the tag search survives; the rest, which may include
+        // this one, are destroyed before DontDestroyOnLoad runs.
+        ClearInstances();
+        
+        DontDestroyOnLoad(this);
+    }
+
+    void ClearInstances() {
+        GameObject[] obj = GameObject.FindGameObjectsWithTag("GameParams");
+        
+        if(obj.Length > 1) {
+            for(int i = 1;i < obj.Length;i++) {
+                DestroyImmediate(obj[i]);
+            }
+        }
+    }
+
+    public void ShowBanner() {
+        if(Android_banner1 != null) {
+            Android_banner1.Show();
+        } else {
+            // With no banner yet, this call creates one (SMART_BANNER size) rather than showing
+            // it.
+            Android_banner1 = AndroidAdMobController.instance.CreateAdBanner(TextAnchor.UpperCenter, GADBannerSize.SMART_BANNER);
+        }
+    }
+
+    public void HideBanner() {
+        if(Android_banner1 != null && Android_banner1.IsLoaded && Android_banner1.IsOnScreen) {
+            Android_banner1.Hide();
+        }
+    }
+
+    public void RefreshBanner() {
+        if(Android_banner1 != null && Android_banner1.IsLoaded) {
+            Android_banner1.Refresh();
+        }
+    }
+}
