@@ -6,7 +6,7 @@ using System.Linq;
 using UnityEngine;
 
 public static class Host {
-    public const string Commands = "commands: start, left, right, up, pin N left|right, drop, wait S, click SKIN, banner show|hide|refresh, reload";
+    const string Commands = "commands: start, left, right, up, pin N left|right, drop, wait S, click SKIN, banner show|hide|refresh, reload";
     public static GameControl gc;
     public static PlayerControl player;
     public static GameObject[] pins;
