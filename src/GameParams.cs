@@ -28,8 +28,8 @@ public class GameParams : MonoBehaviour {
     }
 	
     void Awake() {
-        // Only the first object returned by the tag search survives; the rest, which may include
-        // this one, are destroyed before DontDestroyOnLoad runs.
+        // When the tag search finds another holder (the one kept from an earlier scene), this one
+        // is destroyed before DontDestroyOnLoad runs, so the kept banner survives.
         ClearInstances();
         
         DontDestroyOnLoad(this);
@@ -39,9 +39,7 @@ public class GameParams : MonoBehaviour {
         GameObject[] obj = GameObject.FindGameObjectsWithTag("GameParams");
         
         if(obj.Length > 1) {
-            for(int i = 1;i < obj.Length;i++) {
-                DestroyImmediate(obj[i]);
-            }
+            DestroyImmediate(gameObject);
         }
     }
 

@@ -178,9 +178,9 @@ public class PlayerControl : MonoBehaviour {
     #region player controls methods
 
     public void LeftControl() {
-        // Ignored before the hands are assigned, while the button is still held from the last
-        // release, or during LockHand.
-        if(LockPivot == null || ControlsBlock || PlayerLocking)
+        // Ignored before the hands are assigned, while no claw holds a pin, while the button is
+        // still held from the last release, or during LockHand.
+        if(LockPivot == null || !PlayerLock || ControlsBlock || PlayerLocking)
             return;
 
         SoundManager.PlaySFX(this.gameObject, "Loose", false, 0f, 0.5f);

@@ -63,7 +63,8 @@ namespace UnityEngine {
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public void SendMessage(string method, object value) { foreach (var c in components.ToArray()) c.Call(method, value); }
         public static GameObject Find(string name) { return Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+        // Newest first: the engine gives no order, and a holder kept from an earlier scene comes last.
+        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).Reverse().ToArray(); }
 
         internal void Attach(Component c) {
             c.gameObject = this;

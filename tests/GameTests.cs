@@ -47,6 +47,7 @@ public class GameTests {
         Assert.Equal(1, Count(Run("left"), "sfx Loose"));
         Assert.Equal("default/3", Sprite(player.body));
         Assert.False(player.LeftHandPivot.gameObject.activeSelf);
+        Assert.Equal(0, Count(Run("up", "left"), "sfx Loose"));
         Run("up", "wait 2", "pin 2 right");
         Assert.Equal("5", Host.gc.scoreLabel.text);
     }
