@@ -26,7 +26,7 @@ public class UIDragCamera : MonoBehaviour { public UIDraggableCamera draggableCa
 
 // Plays from the start each time it is enabled, one frame at a time, then disables itself.
 public abstract class UITweener : MonoBehaviour {
-    public float duration = 1;
+    const float duration = 1;
     float elapsed;
 
     public void Play() { elapsed = 0; enabled = true; }
