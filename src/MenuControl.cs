@@ -27,7 +27,7 @@ public class MenuControl : MonoBehaviour {
         skinsMenuCoinsCount.text = ((float.Parse(PlayerPrefs.GetString("cc","0")))*2).ToString();
 
         for(int i = 0;i < avaliableSkins.Length;i++) {
-            GameObject newitem = (GameObject)NGUITools.AddChild(skinsMenuPanel, skinsMenuItem);
+            GameObject newitem = NGUITools.AddChild(skinsMenuPanel, skinsMenuItem);
             newitem.GetComponent<UIDragCamera>().draggableCamera = draggableCamera;
             
             ShopListItem sli = newitem.GetComponent<ShopListItem>();
