@@ -115,15 +115,15 @@ namespace UnityEngine {
     public class Transform : Component {
         public Vector3 localPosition;
         public List<Transform> children = new List<Transform>();
-        Transform up;
+        Transform parentTransform;
 
         public Transform parent {
-            get => up;
-            set { up?.children.Remove(this); up = value; value?.children.Add(this); }
+            get => parentTransform;
+            set { parentTransform?.children.Remove(this); parentTransform = value; value?.children.Add(this); }
         }
         public Vector3 position {
-            get => (up == null ? default : up.position) + localPosition;
-            set => localPosition = value - (up == null ? default : up.position);
+            get => (parentTransform == null ? default : parentTransform.position) + localPosition;
+            set => localPosition = value - (parentTransform == null ? default : parentTransform.position);
         }
     }
 
