@@ -133,26 +133,26 @@ public static class Host {
 
     // Runs one typed command and its frame, then prints the screen.
     public static void Run(string line) {
-        var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Concat(new[] { "", "", "" }).ToArray();
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).Concat(new[] { "", "", "" }).ToArray();
         var left = VCButtonBase.GetInstance("LeftControl");
         var right = VCButtonBase.GetInstance("RightControl");
         int frames = 1;
-        switch (w[0]) {
+        switch (words[0]) {
             case "start": player.StartJump(); break;
             case "left": left.Pressed = true; break;
             case "right": right.Pressed = true; break;
             case "up": left.Pressed = right.Pressed = false; break;
-            case "pin" when int.TryParse(w[1], out int n) && n > 0 && n <= pins.Length && (w[2] == "left" || w[2] == "right"):
-                var claw = (w[2] == "left" ? player.LeftHandPivot : player.RightHandPivot).parent.gameObject;
+            case "pin" when int.TryParse(words[1], out int n) && n > 0 && n <= pins.Length && (words[2] == "left" || words[2] == "right"):
+                var claw = (words[2] == "left" ? player.LeftHandPivot : player.RightHandPivot).parent.gameObject;
                 claw.SendMessage("OnTriggerEnter2D", pins[n - 1].GetComponent<Collider2D>());
                 pins[n - 1].SendMessage("OnTriggerEnter2D", claw.GetComponent<Collider2D>());
                 break;
             case "drop": player.body.position = new Vector3(0, -3, 0); break;
-            case "wait" when float.TryParse(w[1], out float seconds): frames = (int)Math.Round(seconds * 60); break;
-            case "click" when Item(w[1]) != null: Item(w[1]).OnClick(); break;
-            case "banner" when w[1] == "show": Params().ShowBanner(); break;
-            case "banner" when w[1] == "hide": Params().HideBanner(); break;
-            case "banner" when w[1] == "refresh": Params().RefreshBanner(); break;
+            case "wait" when float.TryParse(words[1], out float seconds): frames = (int)Math.Round(seconds * 60); break;
+            case "click" when Item(words[1]) != null: Item(words[1]).OnClick(); break;
+            case "banner" when words[1] == "show": Params().ShowBanner(); break;
+            case "banner" when words[1] == "hide": Params().HideBanner(); break;
+            case "banner" when words[1] == "refresh": Params().RefreshBanner(); break;
             case "reload": Engine.Load(); Build(); frames = 0; break;
             default: Console.WriteLine(Commands); return;
         }
